@@ -28,6 +28,7 @@ public static class Game
 
     public static void Start()
     {
+        CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
         Engine.layers = new[] { "Default", "Player", "Enemy" };
         Engine.scenes.Clear();
         Engine.scenes.Add(("Loading", Scenes.Loading));
@@ -57,14 +58,14 @@ public static class Game
         return Status();
     }
 
-    static float Number(string text) => float.Parse(text[2..], CultureInfo.InvariantCulture);
+    static float Number(string text) => float.Parse(text[2..]);
 
     static string Status()
     {
-        string s = string.Format(CultureInfo.InvariantCulture, "t={0:0.00} scene={1}", Time.time, SceneManager.GetActiveScene().name);
+        string s = $"t={Time.time:0.00} scene={SceneManager.GetActiveScene().name}";
         foreach ((Rect r, Texture t) in Graphics.drawn)
         {
-            s += string.Format(CultureInfo.InvariantCulture, " draw {0} at {1},{2} {3}x{4}", t.name, r.x, r.y, r.width, r.height);
+            s += $" draw {t.name} at {r.x},{r.y} {r.width}x{r.height}";
         }
         return s + Scenes.Status();
     }

@@ -94,11 +94,7 @@ namespace UnityEngine
             }
         }
 
-        static float Wrap(float a)
-        {
-            a = MathF.Round(a, 4) % 360;
-            return a < 0 ? a + 360 : a;
-        }
+        static float Wrap(float a) => (MathF.Round(a, 4) % 360 + 360) % 360;
     }
 
     public static class Mathf
