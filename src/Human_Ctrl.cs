@@ -48,10 +48,10 @@ public class Human_Ctrl : MonoBehaviour
         // Keeps yaw within 0 to 360.
         if(y >= 360)
         {
-            y = 0;
+            y -= 360;
         }else if(y < 0)
         {
-            y = 360;
+            y += 360;
         }
 
         transform.localEulerAngles = new Vector3(0f, y, 0f);
