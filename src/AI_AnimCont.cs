@@ -88,6 +88,7 @@ public class AI_AnimCont : MonoBehaviour
         // target.
         GetComponent<Faction>().Remove();
         anim.SetInteger("State", 4);
+        enabled = false;
     }
 
 }
