@@ -4,13 +4,14 @@ using System;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.AI;
 using UnityEngine.Events;
 using UnityEngine.SceneManagement;
 
 public static class Scenes
 {
     const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-    public static GameObject player, cam, holder, bullet;
+    public static GameObject player, cam, holder, bullet, elevator, barrel, ship;
     public static GameObject[] guns;
 
     static T Set<T>(T component, string field, object value)
@@ -59,6 +60,7 @@ public static class Scenes
         Box("Wall", null, new Vector3(20.5f, 3, 50), new Vector3(1, 6, 120));
         Box("Wall", null, new Vector3(0, 3, -10.5f), new Vector3(40, 6, 1));
         Box("Ceiling", null, new Vector3(6, 3.5f, 0), new Vector3(4, 1, 4));
+        Box("Wall", null, new Vector3(-5, 3, 27.5f), new Vector3(3, 6, 1));
         Make("End", null, new Vector3(0, 0, 100)).tag = "End";
 
         player = Make("Player", null, new Vector3(0, 2, 0));
@@ -114,6 +116,69 @@ public static class Scenes
         {
             On<UnityEvent>(component, field).AddListener(call);
         }
+
+        GameObject good = Bot("Good Bot", true), bad = Bot("Bad Bot", false);
+        foreach (float x in new[] { -5f, 5f })
+        {
+            GameObject.Instantiate(good, new Vector3(x, 0, 20), Quaternion.identity);
+            GameObject.Instantiate(bad, new Vector3(x, 0, 35), Quaternion.LookRotation(new Vector3(0, 0, -1)));
+        }
+        GameObject spawner = Make("Spawner", null, new Vector3(0, 0, 50));
+        Spawn_Funcs spawns = spawner.AddComponent<Spawn_Funcs>();
+        for (int i = -1; i <= 1; i++)
+        {
+            Set(Make("Spawn Point", spawner, new Vector3(i * 6, 0, 0)).AddComponent<Spawn_Funcs>(), "bots", new[] { good, bad });
+        }
+        Zone(null, new Vector3(0, 2, 10), new Vector3(40, 4, 1), false).AddListener(spawns.MassSpawn);
+        elevator = Box("Elevator", null, new Vector3(-12, -.25f, 5), new Vector3(4, .5f, 4)).gameObject;
+        Zone(elevator, new Vector3(0, 1.5f, 0), new Vector3(4, 2, 4), true).AddListener(elevator.AddComponent<Elevator>().Up);
+        SceneChange change = new GameObject("Exit").AddComponent<SceneChange>();
+        Zone(change.gameObject, new Vector3(0, 2, 98), new Vector3(40, 4, 1), true).AddListener(change.Changelevel);
+
+        GameObject turret = Make("Turret", null, new Vector3(15, 1, 60));
+        GameObject swivel = Make("Swivel", turret, Vector3.zero);
+        barrel = Make("Barrel", swivel, new Vector3(0, 1, 1));
+        barrel.AddComponent<AudioSource>();
+        GunFuncs flak = Set(Set(barrel.AddComponent<GunFuncs>(), "bullet", bullet), "shootClip", new AudioClip());
+        On<UnityEvent>(Set(turret.AddComponent<TurretAA>(), "swivel", swivel), "Shoot").AddListener(flak.Fire);
+        turret.transform.localEulerAngles = new Vector3(-45, 0, 0);
+        ship = Make("Gunship", null, new Vector3(0, 40, 0));
+        Set(ship.AddComponent<GunShip>(), "time", 10f);
+    }
+
+    static UnityEvent Zone(GameObject parent, Vector3 position, Vector3 size, bool playerOnly)
+    {
+        BoxCollider zone = Box("Zone", parent, position, size);
+        zone.isTrigger = true;
+        return On<UnityEvent>(Set(zone.gameObject.AddComponent<Trig>(), "playerOnly", playerOnly), "Trigger");
+    }
+
+    static GameObject Bot(string name, bool good)
+    {
+        GameObject bot = Engine.Prefab(name);
+        bot.layer = 2;
+        bot.AddComponent<NavMeshAgent>();
+        BoxCollider hit = bot.AddComponent<BoxCollider>();
+        hit.center = new Vector3(0, 1, 0);
+        hit.size = new Vector3(1, 2, 1);
+        GameObject body = Make("Body", bot, Vector3.zero);
+        body.AddComponent<Animator>();
+        GameObject gun = Make("Gun", bot, new Vector3(0, 1.5f, .8f));
+        Weapon weapon = gun.AddComponent<Weapon>();
+        GunFuncs funcs = Set(gun.AddComponent<GunFuncs>(), "bullet", bullet);
+        GameObject muzzle = Make("Muzzle Flash", gun, new Vector3(0, 0, .3f));
+        muzzle.AddComponent<Renderer>();
+        On<UnityEvent>(weapon, "Shoot").AddListener(funcs.Fire);
+        On<UnityEvent>(weapon, "Shoot").AddListener(muzzle.AddComponent<MuzzleFlash>().Fire);
+        Set(bot.AddComponent<Faction>(), "goodChar", good);
+        AI_Funcs sight = Set(Set(bot.AddComponent<AI_Funcs>(), "eyes", Make("Eyes", bot, new Vector3(0, 1.7f, 0))), "mask", (LayerMask)7);
+        AI_Base ai = Set(Set(bot.AddComponent<AI_Base>(), "destination", good), "displace", 5f);
+        On<UnityEvent>(ai, "FindEnemy").AddListener(sight.GetEnemy);
+        On<UnityEvent>(ai, "Shoot").AddListener(weapon.Fire);
+        On<UnityEvent>(ai, "Release").AddListener(weapon.FireUp);
+        AI_AnimCont anim = bot.AddComponent<AI_AnimCont>();
+        On<UnityEvent>(Set(bot.AddComponent<Health>(), "skeleton", body), "AnimDie").AddListener(anim.Die);
+        return bot;
     }
 
     public static string Status()
@@ -129,6 +194,13 @@ public static class Scenes
         s += $" fov={cam.GetComponent<Camera>().fieldOfView} gun={(holder ? Array.FindIndex(guns, g => g.activeSelf) + 1 : 0)}";
         s += $" shots={guns.Sum(g => g.GetComponent<AudioSource>().played)} bullets={Engine.objects.Count(g => g.name == "Bullet(Clone)")}";
         s += $" recoil={holder.GetComponent<Animator>().GetInteger("State")} flash={guns.Any(g => g.transform.GetChild(0).GetComponent<Renderer>().enabled)}";
-        return s + $" timeScale={Time.timeScale} cursor={Cursor.lockState}{(Cursor.visible ? " shown" : " hidden")}";
+        s += $" timeScale={Time.timeScale} cursor={Cursor.lockState}{(Cursor.visible ? " shown" : " hidden")}";
+        foreach (AI_Base ai in Engine.objects.Select(g => g.GetComponent<AI_Base>()).OfType<AI_Base>())
+        {
+            Vector3 p = ai.transform.position;
+            s += $" [{ai.gameObject.name[..4]} hp={ai.GetComponent<Health>().hp:0} at {p.x:0.0},{p.z:0.0} target={(ai.target ? ai.target.name : "none")} state={ai.GetComponentInChildren<Animator>().GetInteger("State")}]";
+        }
+        s += $" corpses={Engine.objects.Count(g => g.name == "Body" && g.transform.parent == null)} spawners={Engine.objects.Count(g => g.GetComponent<Spawn_Funcs>() != null)}";
+        return s + $" elevator y={elevator.transform.position.y:0.00} turret shots={barrel.GetComponent<AudioSource>().played} gunship at {ship.transform.position}";
     }
 }

@@ -8,12 +8,16 @@ public class PlayerTests
     static Vector3 Pos => Scenes.player.transform.position;
     static Health Health => Scenes.player.GetComponent<Health>();
     static int Shots => Scenes.guns.Sum(g => g.GetComponent<AudioSource>().played);
-    static int Count(string name) => Engine.objects.Count(g => g.name == name);
 
     public static void Level()
     {
         Game.Start();
-        Game.Run("x80");
+        Game.Run("x52");
+        foreach (AI_Base fighter in Engine.objects.Select(g => g.GetComponent<AI_Base>()).OfType<AI_Base>())
+        {
+            Object.Destroy(fighter.gameObject);
+        }
+        Game.Run("x28");
     }
 
     static float Peak(string first)
@@ -35,10 +39,10 @@ public class PlayerTests
         Assert.Equal(1, Pos.y, 0.05);
         Game.Run("w x50");
         Assert.Equal(3, Pos.z, 0.1);
-        Game.Run("mx9");
+        Game.Run("mx-9");
         Game.Run("w x50");
-        Assert.Equal(90, Scenes.player.transform.eulerAngles.y, 0.1);
-        Assert.Equal(3, Pos.x, 0.1);
+        Assert.Equal(270, Scenes.player.transform.eulerAngles.y, 0.1);
+        Assert.Equal(-3, Pos.x, 0.1);
         Assert.InRange(Peak("space"), 5.5, 6.5);
         Assert.Equal(1, Pos.y, 0.05);
     }
@@ -79,7 +83,7 @@ public class PlayerTests
         Assert.Equal(1, Scenes.holder.GetComponent<Animator>().GetInteger("State"));
         Assert.True(Scenes.guns[0].transform.GetComponentInChildren<Renderer>().enabled);
         Assert.InRange(Scenes.guns[0].GetComponent<AudioSource>().pitch, 0.98f, 1.02f);
-        GameObject shot = Engine.objects.Single(g => g.name == "Bullet(Clone)");
+        GameObject shot = Engine.objects.Last(g => g.name == "Bullet(Clone)");
         Assert.True(Vector3.Distance(shot.transform.position, Scenes.guns[0].transform.position) < 1);
         Game.Run("x5");
         Assert.Equal(0, Scenes.holder.GetComponent<Animator>().GetInteger("State"));
@@ -108,20 +112,21 @@ public class PlayerTests
     public void BulletsHurtOrEndInABlast()
     {
         Level();
-        Object.Instantiate(Scenes.bullet, Pos + new Vector3(0, 0, 2), Quaternion.LookRotation(new Vector3(0, 0, -1)));
+        GameObject shot = Object.Instantiate(Scenes.bullet, Pos + new Vector3(0, 0, 2), Quaternion.LookRotation(new Vector3(0, 0, -1)));
         Game.Run("x10");
         Assert.InRange(Health.hp, 80, 82);
-        Assert.Equal(0, Count("Bullet(Clone)"));
+        Assert.False(shot);
         Game.Run("mx18");
         Game.Run("mouse0");
         Game.Run("x20");
-        Assert.Equal(1, Count("Blast(Clone)"));
+        Assert.Contains(Engine.objects, g => g.name == "Blast(Clone)" && g.transform.position.z < -9);
         Game.Run("my20");
         Game.Run("mouse0");
+        shot = Engine.objects.Last(g => g.name == "Bullet(Clone)");
         Game.Run("x90");
-        Assert.Equal(1, Count("Bullet(Clone)"));
+        Assert.True(shot);
         Game.Run("x20");
-        Assert.Equal(0, Count("Bullet(Clone)"));
+        Assert.False(shot);
         Assert.Equal(100, Health.hp);
     }
 
