@@ -163,7 +163,7 @@ public static class Scenes
         hit.size = new Vector3(1, 2, 1);
         GameObject body = Make("Body", bot, Vector3.zero);
         body.AddComponent<Animator>();
-        GameObject gun = Make("Gun", bot, new Vector3(0, 1.5f, .8f));
+        GameObject gun = Make("Gun", bot, new Vector3(0, .5f, .8f));
         Weapon weapon = gun.AddComponent<Weapon>();
         GunFuncs funcs = Set(gun.AddComponent<GunFuncs>(), "bullet", bullet);
         GameObject muzzle = Make("Muzzle Flash", gun, new Vector3(0, 0, .3f));

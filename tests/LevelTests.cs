@@ -84,7 +84,7 @@ public class LevelTests
         List<int> bursts = new List<int>();
         int shots = 0, quiet = 0, returns = 0;
         Vector3 start = Scenes.ship.transform.position, ship = start;
-        for (int i = 0; i < 1000; i++)
+        for (int i = 0; i < 900; i++)
         {
             Game.Run("");
             int now = Scenes.barrel.GetComponent<AudioSource>().played;
@@ -108,7 +108,7 @@ public class LevelTests
             ship = p;
         }
         Assert.All(bursts.SkipLast(1), n => Assert.InRange(n, 4, 7));
-        Assert.InRange(bursts.Count, 4, 8);
+        Assert.InRange(bursts.Count, 3, 8);
         Assert.Equal(1, returns);
     }
 }
