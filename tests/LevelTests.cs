@@ -78,12 +78,11 @@ public class LevelTests
     [Fact]
     public void TurretFiresDriftingBurstsAndGunshipReturnsToItsStart()
     {
-        Game.Start();
-        Game.Run("x51");
+        PlayerTests.Level();
         Transform turret = Scenes.barrel.transform.parent.parent;
         List<int> bursts = new List<int>();
         int shots = 0, quiet = 0, returns = 0;
-        Vector3 start = Scenes.ship.transform.position, ship = start;
+        Vector3 start = new Vector3(0, 40, 0), ship = Scenes.ship.transform.position;
         for (int i = 0; i < 900; i++)
         {
             Game.Run("");

@@ -58,7 +58,7 @@ namespace UnityEngine
         internal IEnumerable<GameObject> Tree(bool all) =>
             all || activeSelf ? transform.children.SelectMany(c => c.gameObject.Tree(all)).Prepend(this) : Enumerable.Empty<GameObject>();
 
-        internal IEnumerable<T> Behaviours<T>(bool all) => Tree(all).SelectMany(g => g.components).OfType<T>().ToList();
+        internal IEnumerable<T> Behaviours<T>() => Tree(false).SelectMany(g => g.components).OfType<T>().ToList();
 
         public T AddComponent<T>() where T : Component, new()
         {
@@ -98,8 +98,8 @@ namespace UnityEngine
         public string tag => gameObject.tag;
 
         public T GetComponent<T>() => gameObject.GetComponent<T>();
-        public T GetComponentInChildren<T>() => gameObject.Behaviours<T>(false).FirstOrDefault();
-        public T[] GetComponentsInChildren<T>() => gameObject.Behaviours<T>(false).ToArray();
+        public T GetComponentInChildren<T>() => gameObject.Behaviours<T>().FirstOrDefault();
+        public T[] GetComponentsInChildren<T>() => gameObject.Behaviours<T>().ToArray();
 
         public T GetComponentInParent<T>()
         {
@@ -397,7 +397,7 @@ namespace UnityEngine
 
         internal static void Wake(GameObject g)
         {
-            foreach (MonoBehaviour m in g.Behaviours<MonoBehaviour>(false).Where(m => !m.awoken && m.gameObject.Live))
+            foreach (MonoBehaviour m in g.Behaviours<MonoBehaviour>().Where(m => !m.awoken && m.gameObject.Live))
             {
                 m.awoken = true;
                 m.Send("Awake");
@@ -406,7 +406,7 @@ namespace UnityEngine
 
         internal static void Disable(GameObject g)
         {
-            foreach (MonoBehaviour m in g.Behaviours<MonoBehaviour>(false).Where(m => m.awoken))
+            foreach (MonoBehaviour m in g.Behaviours<MonoBehaviour>().Where(m => m.awoken))
             {
                 m.Send("OnDisable");
                 m.StopAllCoroutines();

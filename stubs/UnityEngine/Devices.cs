@@ -39,7 +39,6 @@ namespace UnityEngine
 
     public enum EventType
     {
-        Layout,
         Repaint
     }
 
