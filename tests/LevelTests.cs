@@ -7,7 +7,7 @@ using Xunit;
 
 public class LevelTests
 {
-    static AI_Base[] Fighters => Engine.objects.Select(g => g.GetComponent<AI_Base>()).OfType<AI_Base>().ToArray();
+    internal static AI_Base[] Fighters => Engine.objects.Select(g => g.GetComponent<AI_Base>()).OfType<AI_Base>().ToArray();
     static AI_Base At(float x, float z) => Fighters.OrderBy(a => Vector3.Distance(a.transform.position, new Vector3(x, 0, z))).First();
     static int State(Component c) => c.GetComponentInChildren<Animator>().GetInteger("State");
 

@@ -13,7 +13,7 @@ public class PlayerTests
     {
         Game.Start();
         Game.Run("x52");
-        foreach (AI_Base fighter in Engine.objects.Select(g => g.GetComponent<AI_Base>()).OfType<AI_Base>())
+        foreach (AI_Base fighter in LevelTests.Fighters)
         {
             Object.Destroy(fighter.gameObject);
         }

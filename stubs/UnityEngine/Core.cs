@@ -308,7 +308,7 @@ namespace UnityEngine
             }
             Time.deltaTime = dt;
             Send("Update");
-            foreach (Component c in Live<Component>().Where(c => dt > 0))
+            foreach (Component c in dt > 0 ? Live<Component>() : Enumerable.Empty<Component>())
             {
                 c.FrameStep();
             }

@@ -38,9 +38,10 @@ namespace UnityEngine
         public void Move(Vector3 motion)
         {
             // A collider that has risen a little into the controller, as a lift does, carries it up on top.
-            foreach (Collider c in Physics.Solid(-1).Where(c => c != this && Physics.Overlap(Box(), c.Box()) && c.Box().hi.Y - Box().lo.Y < .5f))
+            foreach (Collider c in Physics.Solid(-1).Where(c => c != this && Physics.Overlap(Box(), c.Box())))
             {
-                transform.position += new Vector3(0, c.Box().hi.Y - Box().lo.Y, 0);
+                float lift = c.Box().hi.Y - Box().lo.Y;
+                transform.position += new Vector3(0, lift < .5f ? lift : 0, 0);
             }
             foreach (N.Vector3 axis in new[] { N.Vector3.UnitX, N.Vector3.UnitZ, N.Vector3.UnitY })
             {
