@@ -64,7 +64,7 @@ public class Human_Ctrl : MonoBehaviour
     /// </summary>
     public void Move(Vector3 dir)
     {
-        if (character.isGrounded)
+        if (character.isGrounded && fall.y <= 0)
         {
             fall = Vector3.zero;
         }

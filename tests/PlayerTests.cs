@@ -62,6 +62,10 @@ public class PlayerTests
         Assert.Equal(once, Peak("space"), 0.2);
         Game.Run("d x100");
         Assert.InRange(Peak("space"), 1.5, 2);
+        Game.Run("a x100");
+        Time.fixedDeltaTime = 0.04f;
+        Assert.InRange(Peak(""), 5, 7);
+        Assert.InRange(Peak("x1"), 5, 7);
     }
 
     [Fact]
