@@ -95,10 +95,15 @@ public class AI_Funcs : MonoBehaviour
                     float dist = Vector3.Distance(transform.position, g.transform.position);
                     if (dist < nearest)
                     {
+                        bool seen = ai.LOS;
                         if (CheckLOS(g))
                         {
                             ai.target = g;
                             nearest = dist;
+                        }
+                        else
+                        {
+                            ai.LOS = seen;
                         }
                     }
                 }

@@ -51,7 +51,9 @@ public class LevelTests
         Assert.True(eyes.CheckLOS(At(5, 35).gameObject));
         good.target = null;
         eyes.GetEnemy();
+        eyes.GetEnemy();
         Assert.Same(At(5, 35).gameObject, good.target);
+        Assert.True(good.LOS);
     }
 
     [Fact]
