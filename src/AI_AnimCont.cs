@@ -36,10 +36,6 @@ public class AI_AnimCont : MonoBehaviour
         if (ai.target && ai.LOS)
         {
             dirToTarget = ai.target.transform.position - transform.position;
-            // Angle between the previous facing direction and the target direction; it picks
-            // forward or sideways movement animation below.
-            angle = Vector3.Angle(dir, dirToTarget);
-
             dir = dirToTarget;
             transform.rotation = Quaternion.Slerp(transform.rotation, Quaternion.LookRotation(dirToTarget.normalized), lookSpeed * Time.deltaTime);
         }
@@ -58,6 +54,10 @@ public class AI_AnimCont : MonoBehaviour
                 dirToTarget = dir;
             }
         }
+
+        // Angle between the facing direction and the movement; it picks forward or sideways
+        // movement animation below.
+        angle = Vector3.Angle(dirToTarget, nav.velocity);
 
         // States: 0 idle, 1 standing with a target, 2 moving within 45 degrees of facing, 3 moving
         // at a wider angle; Die sets 4.
