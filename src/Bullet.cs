@@ -48,7 +48,7 @@ public class Bullet : MonoBehaviour
     IEnumerator End(float t)
     {
         yield return new WaitForSeconds(t);
-        GameObject bl = Instantiate(blast, transform.position, transform.rotation) as GameObject;
+        GameObject bl = Instantiate(blast, transform.position, transform.rotation);
         Destroy(bl, 0.3f);
         Destroy(gameObject);
     }

@@ -28,7 +28,7 @@ public class GunFuncs : MonoBehaviour
         //These variables dictate the nature of the randomness
         Vector3 ace = new Vector3(Random.Range(-acc, acc), Random.Range(-acc, acc),0);
         //Bullet object is spawned
-        GameObject bul = Instantiate(bullet, transform.position, Quaternion.Euler(transform.eulerAngles + ace)) as GameObject;
+        GameObject bul = Instantiate(bullet, transform.position, Quaternion.Euler(transform.eulerAngles + ace));
         //Bullet scale is set to a randomized value between the base - difference and base + difference
         float scl = Random.Range(scaleBase - scaleDifference, scaleBase + scaleDifference);
         //Rescles the bullet to the random value
