@@ -25,14 +25,14 @@ public class AI_Base : MonoBehaviour
     private GameObject dest;
 
     private Vector3 displacement;
-    private Vector3 enddis;
-    private Vector3 endd;
+    private Vector3 endDisplacement;
+    private Vector3 endDestination;
 
     void Start()
     {
         // Fixed offset around the "End" object, chosen once, so fighters heading there spread out
         // instead of stacking on one point.
-        enddis = new Vector3(Random.Range(-displace, displace), 0, Random.Range(-displace, displace));
+        endDisplacement = new Vector3(Random.Range(-displace, displace), 0, Random.Range(-displace, displace));
         nav = GetComponent<NavMeshAgent>();
         if (destination)
         {
@@ -57,13 +57,13 @@ public class AI_Base : MonoBehaviour
             {
                 nav.destination = target.transform.position + displacement;
             }
-            // Clearing endd forces the end destination to be sent again once the target is lost.
-            endd = Vector3.zero;
+            // Clearing endDestination forces it to be sent again once the target is lost.
+            endDestination = Vector3.zero;
         }
-        else if (destination && dest && endd != dest.transform.position + enddis)
+        else if (destination && dest && endDestination != dest.transform.position + endDisplacement)
         {
-            nav.destination = dest.transform.position + enddis;
-            endd = dest.transform.position + enddis;
+            nav.destination = dest.transform.position + endDisplacement;
+            endDestination = dest.transform.position + endDisplacement;
         }
 
         yield return new WaitForSeconds(Random.Range(.2f, .5f));

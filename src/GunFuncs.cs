@@ -26,9 +26,9 @@ public class GunFuncs : MonoBehaviour
     {
         //Firing consists of instantiating a game object and then some random bits
         //These variables dictate the nature of the randomness
-        Vector3 ace = new Vector3(Random.Range(-acc, acc), Random.Range(-acc, acc),0);
+        Vector3 spread = new Vector3(Random.Range(-acc, acc), Random.Range(-acc, acc),0);
         //Bullet object is spawned
-        GameObject bul = Instantiate(bullet, transform.position, Quaternion.Euler(transform.eulerAngles + ace));
+        GameObject bul = Instantiate(bullet, transform.position, Quaternion.Euler(transform.eulerAngles + spread));
         //Bullet scale is set to a randomized value between the base - difference and base + difference
         float scl = Random.Range(scaleBase - scaleDifference, scaleBase + scaleDifference);
         //Rescles the bullet to the random value

@@ -30,8 +30,8 @@ public class TurretAA : MonoBehaviour
     {
         yield return new WaitForSeconds(Random.Range(fireTime * 0.5f, fireTime));
         // The burst holds from burst to twice burst minus one shots, e.g. 4 to 7.
-        int brat = Random.Range(burst, burst * 2);
-        while(brat > 0)
+        int shots = Random.Range(burst, burst * 2);
+        while(shots > 0)
         {
             Shoot.Invoke();
             yield return new WaitForSeconds(rof);
@@ -39,7 +39,7 @@ public class TurretAA : MonoBehaviour
             // up.
             swivel.transform.localEulerAngles = startSwivelEuler + new Vector3(0, Random.Range(-maxAngleY, maxAngleY), 0);
             transform.localEulerAngles = startEuler + new Vector3(Random.Range(-maxAngleX, maxAngleX), 0, 0);
-            brat--;
+            shots--;
         }
         StartCoroutine(Shooter());
     }
