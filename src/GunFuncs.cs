@@ -3,7 +3,7 @@ using UnityEngine;
 public class GunFuncs : MonoBehaviour
 {
 
-    //Script for shooting. Includes audio and some randomi
+    //Script for shooting. Includes audio and some randomization
     [SerializeField]
     private GameObject bullet;
     //Recoil script is run on shoot to animate the weapon, this has the same idea on the audio
@@ -31,7 +31,7 @@ public class GunFuncs : MonoBehaviour
         GameObject bul = Instantiate(bullet, transform.position, Quaternion.Euler(transform.eulerAngles + spread));
         //Bullet scale is set to a randomized value between the base - difference and base + difference
         float scl = Random.Range(scaleBase - scaleDifference, scaleBase + scaleDifference);
-        //Rescles the bullet to the random value
+        //Rescales the bullet to the random value
         bul.transform.localScale = new Vector3(scl, scl, scl);
         //Randomizes the audio
         AudRandom();
